@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -24,7 +25,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>()
         {
-            return gameObject._components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
+            return gameObject._components.OfType<T>().ToArray();
         }
     }
 

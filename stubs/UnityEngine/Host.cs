@@ -188,7 +188,7 @@ namespace UnityEngine
                 return;
             }
             WaitForSeconds wait = routine._routine.Current as WaitForSeconds;
-            routine._resumeTime = time + (wait != null ? wait._seconds : Host.FRAME_STEP / 2);
+            routine._resumeTime = time + (wait != null ? wait._seconds : FRAME_STEP / 2);
         }
 
         internal static Rect toScreen(Rect position)
