@@ -197,17 +197,18 @@ namespace UnityEngine
             return new Rect(group.x + position.x, group.y + position.y, position.width, position.height);
         }
 
-        internal static void draw(string kind, Rect position, string text)
+        // Writes down what was drawn, and returns where it is on the screen.
+        internal static Rect draw(string kind, Rect position, string text)
         {
             Rect r = toScreen(position);
             _screen.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5}", kind, r.x, r.y, r.width, r.height, text));
+            return r;
         }
 
         // The first enabled button drawn under the tap takes it.
         internal static bool button(Rect position, string text)
         {
-            draw("button", position, text);
-            Rect r = toScreen(position);
+            Rect r = draw("button", position, text);
             if (GUI.enabled && _tap != null && _tap.Value.x >= r.x && _tap.Value.x < r.x + r.width
                 && _tap.Value.y >= r.y && _tap.Value.y < r.y + r.height)
             {
