@@ -25,6 +25,8 @@ public class GUIPopupEggListTeamStateHandler : GUIStateHandler
 
     private bool _drawingEggPool = false;
 
+    private bool _loadItemmallBoxGroupFailed = false;
+
     int _maxDisplayCount = 0;
 
 	private GUIMain.GUIComponentGroup _popupCardGroup;
@@ -294,9 +296,12 @@ public class GUIPopupEggListTeamStateHandler : GUIStateHandler
     IEnumerator drawBoxGroup()
     {
         // This polls once per frame until loadItemmallBoxGroupResult has stored the pool list,
-        // which display() requests.
-        while (_itemmallBoxGroupDataList == null) { yield return 0; }
-        OfflineManager.Instance.drawItemmallBoxGroup(_itemmallBoxGroupDataList, drawItemmallBoxGroupResult);
+        // which display() requests, or has reported that loading it failed, which fails the draw.
+        while (_itemmallBoxGroupDataList == null && !_loadItemmallBoxGroupFailed) { yield return 0; }
+        if (_itemmallBoxGroupDataList == null)
+            drawItemmallBoxGroupResult(false, null);
+        else
+            OfflineManager.Instance.drawItemmallBoxGroup(_itemmallBoxGroupDataList, drawItemmallBoxGroupResult);
     }
 
     public void drawItemmallBoxGroupResult(bool result, List<ItemCharSupporterInfo> buyItemmallData)
@@ -311,6 +316,12 @@ public class GUIPopupEggListTeamStateHandler : GUIStateHandler
                 // Logs one draw at the coin cost.
                 Umeng.GA.Use("itemmallBoxGroup", 1, GOLDCOIN_REQ);
             }
+        }
+        else
+        {
+            // A failed draw gives the coins back and leaves DRAWING, so draw and back work again.
+            Inventory.mainInstance.addQuantityResource(Inventory.QuantityResourceEnum.GOLDCOIN, GOLDCOIN_REQ);
+            changeMode(Mode.NORMAL);
         }
     }
 
@@ -355,6 +366,7 @@ public class GUIPopupEggListTeamStateHandler : GUIStateHandler
 
     private void loadItemmallBoxGroupResult(bool result, GameConnectionData loadItemmallBoxGroupData)
     {
+        _loadItemmallBoxGroupFailed = !result;
         if (result)
         {
             _itemmallBoxGroupDataList = ((GameItemmallBoxGroupData)loadItemmallBoxGroupData)._dataList;

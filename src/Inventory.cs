@@ -21,4 +21,9 @@ public class Inventory
             PlayerPrefs.Save();
         }
     }
+
+    public void addQuantityResource(QuantityResourceEnum resource, int amount)
+    {
+        removeQuantityResource(resource, -amount);
+    }
 }

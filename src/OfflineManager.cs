@@ -23,11 +23,17 @@ public class GameItemmallBoxGroupData : GameConnectionData
 // Loads the game's data from the files shipped with it.
 public class ResourceLoader
 {
-    // Reads the egg pool, Data/eggpool.txt: a supporter's id a line.
+    // Reads the egg pool, Data/eggpool.txt: a supporter's id a line. A missing file is a failed load.
     public void loadItemmallBoxGroup(Action<bool, GameConnectionData> callback)
     {
+        string path = Path.Combine(AppContext.BaseDirectory, "Data", "eggpool.txt");
+        if (!File.Exists(path))
+        {
+            callback(false, null);
+            return;
+        }
         GameItemmallBoxGroupData itemmallBoxGroupData = new GameItemmallBoxGroupData();
-        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "eggpool.txt")))
+        foreach (string line in File.ReadAllLines(path))
         {
             int supporterId;
             if (int.TryParse(line, out supporterId))

@@ -99,6 +99,25 @@ public class PopupTests : IDisposable
     }
 
     [Fact]
+    public void eggDrawWhosePoolFailsToLoadGivesTheCoinsBackAndBackStillWorks()
+    {
+        string pool = Path.Combine(AppContext.BaseDirectory, "Data", "eggpool.txt");
+        File.Move(pool, pool + ".off");
+        try
+        {
+            Program.open(new[] { "egg" });
+            tap("btnDraw");
+            Assert.Equal(100, Inventory.mainInstance.goldcoin);
+            tap("btnBack");
+            Assert.False(GUIMain.Instance._freezeGUI);
+        }
+        finally
+        {
+            File.Move(pool + ".off", pool);
+        }
+    }
+
+    [Fact]
     public void eggDrawWithTooFewCoinsTakesNoneAndTellsWhatIsMissing()
     {
         Inventory.mainInstance.goldcoin = 50;
