@@ -152,18 +152,17 @@ public class GUIPopupEggListTeamStateHandler : GUIStateHandler
                     // result has that many cards and the slot is already revealed. The icon is
                     // inset 3 px at 62x62.
                     for(int n = 0; n < 3; n++){
-                        int displayIndex = n;
                         Rect r = rect;
                         r.x += n * 160; 
                         GUI.DrawTexture(r, component._texture2DList[0]);
 
-                        if (_itemCharSupporterInfoList.Count > displayIndex && displayIndex < _maxDisplayCount)
+                        if (_itemCharSupporterInfoList.Count > n && n < _maxDisplayCount)
                         {
                             r.x += 3;
                             r.y += 3;
                             r.width = 62;
                             r.height = 62;
-	                        ItemCharSupporterInfo itemCharSupporterInfo = _itemCharSupporterInfoList[displayIndex];
+	                        ItemCharSupporterInfo itemCharSupporterInfo = _itemCharSupporterInfoList[n];
 	                        GUI.DrawTexture(r, itemCharSupporterInfo.getDisplayIcon());
 	    
 	                        if (GUIMain.Instance.drawDummyButton(r))
@@ -269,8 +268,7 @@ public class GUIPopupEggListTeamStateHandler : GUIStateHandler
             default:
                 break;
         }
-        bool flag = _selectedMode == Mode.DISPLAY_CARD;
-        setDisplayCard(flag);
+        setDisplayCard(_selectedMode == Mode.DISPLAY_CARD);
     }
     
     void rouleteTimeIsUp()
